@@ -71,6 +71,7 @@ public class CustomerController : Controller
     [ValidateAntiForgeryToken]
     public async Task<IActionResult> Create(CreateStakeholderViewModel viewModel)
     {
+        viewModel.Countries = await CountryList();
         try
         {
             if (!ModelState.IsValid)
@@ -184,8 +185,107 @@ public class CustomerController : Controller
 
         return View(viewModel);
     }
-    public Task<IActionResult> Edit(string id)
+    public async Task<IActionResult> Edit(string id)
     {
-        return null;
+        if (!Guid.TryParse(id, out var key) || await _context.StakeHolder.FindAsync(key) is not StakeHolder stakeHolder)
+        {
+            return NotFound();
+        }
+        var communicationDetails = await _context.CommunicationDetails.FindAsync(key);
+        var addressDetails = await _context.AddressDetails.Include(a => a.Country).FirstAsync(a => a.Id == key);
+        var licenseDetails = await _context.LicenseDetails.Include(l => l.Nationality).FirstAsync(l => l.Id == key);
+        var otherDetails = await _context.OtherDetails.FindAsync(key);
+
+        return View("Create", new CreateStakeholderViewModel
+        {
+            StakeholderName = stakeHolder.Name,
+            StakeholderSsid = stakeHolder.GCCID,
+            StakeholderCrNo = stakeHolder.CRNo,
+            SecondaryContactPerson = stakeHolder.PrimaryContact,
+            SecondaryMobile = stakeHolder.SecondaryContact,
+            StakeholderMobile = communicationDetails.Mobile,
+            StakeholderEmail = communicationDetails.Email,
+            StakeholderWhatsappMobile = communicationDetails.Phone,
+            StakeholderTelMobile = communicationDetails.TelNo,
+            StakeholderCountry = addressDetails.Country.Id,
+            StakeholderBlock = addressDetails.Block,
+            StakeholderRoad = addressDetails.Road,
+            StakeholderBuilding = addressDetails.Building,
+            StakeholderFlatNo = addressDetails.FlatNo,
+            StakeholderArea = addressDetails.Area,
+            StakeholderPoBox = addressDetails.POBox,
+            StakeholderNationality = licenseDetails.Nationality.Id,
+            StakeholderDlNo = licenseDetails.Number,
+            StakeholderDlExpiryDate = DateTime.TryParse(licenseDetails.ExpiryDate, out var expiryDate) ? expiryDate : null,
+            StakeholderPassportNo = licenseDetails.Passport,
+            StakeholderImage = otherDetails.Image,
+            Countries = await CountryList()
+        });
+    }
+
+    [HttpPost]
+    [ValidateAntiForgeryToken]
+    public async Task<IActionResult> Edit(string id, CreateStakeholderViewModel viewModel)
+    {
+        if (!Guid.TryParse(id, out var key) || await _context.StakeHolder.FindAsync(key) is not StakeHolder stakeHolder)
+        {
+            return NotFound();
+        }
+        viewModel.Countries = await CountryList();
+        var selectedCountry = await _context.Countries.FindAsync(viewModel.StakeholderCountry);
+        var selectedNationality = await _context.Countries.FindAsync(viewModel.StakeholderNationality);
+        if (selectedCountry == null || selectedNationality == null)
+        {
+            ModelState.AddModelError("StakeholderCountry", "Invalid country selected.");
+        }
+        if (!ModelState.IsValid)
+        {
+            return View("Create", viewModel);
+        }
+
+        // Update the five records the way Create writes them
+        stakeHolder.Name = viewModel.StakeholderName;
+        stakeHolder.GCCID = viewModel.StakeholderSsid;
+        stakeHolder.CRNo = viewModel.StakeholderCrNo;
+        stakeHolder.PrimaryContact = viewModel.SecondaryContactPerson;
+        stakeHolder.SecondaryContact = viewModel.SecondaryMobile;
+
+        var communicationDetails = await _context.CommunicationDetails.FindAsync(key);
+        communicationDetails.Mobile = viewModel.StakeholderMobile;
+        communicationDetails.Email = viewModel.StakeholderEmail;
+        communicationDetails.Phone = viewModel.StakeholderWhatsappMobile;
+        communicationDetails.TelNo = viewModel.StakeholderTelMobile;
+
+        var addressDetails = await _context.AddressDetails.FindAsync(key);
+        addressDetails.Block = viewModel.StakeholderBlock;
+        addressDetails.Road = viewModel.StakeholderRoad;
+        addressDetails.Building = viewModel.StakeholderBuilding;
+        addressDetails.FlatNo = viewModel.StakeholderFlatNo;
+        addressDetails.ShopNo = viewModel.StakeholderTelMobile;
+        addressDetails.Area = viewModel.StakeholderArea;
+        addressDetails.POBox = viewModel.StakeholderPoBox;
+        addressDetails.Country = selectedCountry;
+
+        var licenseDetails = await _context.LicenseDetails.FindAsync(key);
+        licenseDetails.Number = viewModel.StakeholderDlNo;
+        licenseDetails.ExpiryDate = viewModel.StakeholderDlExpiryDate.ToString();
+        licenseDetails.Nationality = selectedNationality;
+        licenseDetails.Passport = viewModel.StakeholderPassportNo;
+
+        var otherDetails = await _context.OtherDetails.FindAsync(key);
+        otherDetails.Image = viewModel.StakeholderImage;
+        otherDetails.Remark = viewModel.StakeholderDlExpiryDate.ToString();
+
+        await _context.SaveChangesAsync();
+        return RedirectToAction(nameof(Index));
+    }
+
+    private Task<List<SelectListItem>> CountryList()
+    {
+        return _context.Countries.Select(b => new SelectListItem
+        {
+            Value = b.Id.ToString(),
+            Text = b.ShortName
+        }).ToListAsync();
     }
 }
