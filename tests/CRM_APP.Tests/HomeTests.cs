@@ -35,7 +35,7 @@ public class HomeTests : IClassFixture<AppFactory>
         Assert.Contains("home@example.com", home);
         Assert.Contains("onclick=\"toggleMenuGroup(this)\"", home);
         Assert.Contains("<a class=\"list-group-item child-item\" href=\"/Customer/Index\">", home);
-        Assert.Matches("data-bs-size=\"modal-xl\" data-bs-target=\"#actionModal\" data-bs-toggle=\"modal\" data-bs-url=\"/Customer/Create\"", home);
+        Assert.Contains("data-bs-size=\"modal-xl\" data-bs-target=\"#actionModal\" data-bs-toggle=\"modal\" data-bs-url=\"/Customer/Create\"", home);
         Assert.Contains("id=\"actionModal\"", home);
 
         var logout = await AppFactory.Post(client, "/Identity/Account/Logout?returnUrl=%2F", new());
