@@ -18,6 +18,9 @@ public class CustomerTests : IClassFixture<AppFactory>
     {
         ["StakeholderName"] = name,
         ["StakeholderEmail"] = email,
+        ["StakeholderMobile"] = "33001122",
+        ["StakeholderTelMobile"] = "17001700",
+        ["StakeholderShopNo"] = "12",
         ["StakeholderCountry"] = country,
         ["StakeholderNationality"] = "2",
         ["StakeholderDlExpiryDate"] = "2027-05-01",
@@ -29,7 +32,7 @@ public class CustomerTests : IClassFixture<AppFactory>
         var response = await AppFactory.Post(_client, "/Customer/Create", Customer("Alice Trading", "alice@example.com"));
         Assert.Equal("/Customer", response.RequestMessage.RequestUri.AbsolutePath);
         var list = await response.Content.ReadAsStringAsync();
-        Assert.Matches("<td>Alice Trading</td>[\\s\\S]*<td>alice@example.com</td>\\s*<td><a href=\"/Customer/Edit/[0-9a-f-]{36}\">Edit</a>", list);
+        Assert.Matches("<td>Alice Trading</td>\\s*<td></td>\\s*<td>33001122</td>[\\s\\S]*<td>alice@example.com</td>\\s*<td><a href=\"/Customer/Edit/[0-9a-f-]{36}\">Edit</a>", list);
     }
 
     [Fact]
@@ -73,6 +76,7 @@ public class CustomerTests : IClassFixture<AppFactory>
         var form = await _client.GetStringAsync(url);
         Assert.Contains("value=\"Bob Stores\"", form);
         Assert.Contains("value=\"2027-05-01\"", form);
+        Assert.Contains("name=\"StakeholderShopNo\" type=\"text\" value=\"12\"", form);
         Assert.Contains("<option selected=\"selected\" value=\"2\">India</option>", form);
 
         var updated = await (await AppFactory.Post(_client, url, Customer("Robert Stores", "robert@example.com"))).Content.ReadAsStringAsync();

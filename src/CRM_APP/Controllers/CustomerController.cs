@@ -90,7 +90,7 @@ public class CustomerController : Controller
                         GCCID = viewModel.StakeholderSsid,
                         CRNo = viewModel.StakeholderCrNo,
                         Type = "1",
-                        PrimaryContact = viewModel.SecondaryContactPerson,
+                        PrimaryContact = viewModel.StakeholderMobile,
                         SecondaryContact = viewModel.SecondaryMobile
                     };
                     await _context.AddAsync(stakeHolder);
@@ -124,7 +124,7 @@ public class CustomerController : Controller
                         Road = viewModel.StakeholderRoad,
                         Building = viewModel.StakeholderBuilding,
                         FlatNo = viewModel.StakeholderFlatNo,
-                        ShopNo = viewModel.StakeholderTelMobile,
+                        ShopNo = viewModel.StakeholderShopNo,
                         Area = viewModel.StakeholderArea,
                         POBox = viewModel.StakeholderPoBox,
                         Country = selectedCountry
@@ -155,7 +155,7 @@ public class CustomerController : Controller
                     {
                         Id = stakeHolder.Id,
                         Image = viewModel.StakeholderImage,
-                        Remark = viewModel.StakeholderDlExpiryDate.ToString()
+                        Remark = viewModel.StakeholderRemark
                     };                    
                     await _context.AddAsync(otherDetails);
 
@@ -201,7 +201,6 @@ public class CustomerController : Controller
             StakeholderName = stakeHolder.Name,
             StakeholderSsid = stakeHolder.GCCID,
             StakeholderCrNo = stakeHolder.CRNo,
-            SecondaryContactPerson = stakeHolder.PrimaryContact,
             SecondaryMobile = stakeHolder.SecondaryContact,
             StakeholderMobile = communicationDetails.Mobile,
             StakeholderEmail = communicationDetails.Email,
@@ -212,6 +211,7 @@ public class CustomerController : Controller
             StakeholderRoad = addressDetails.Road,
             StakeholderBuilding = addressDetails.Building,
             StakeholderFlatNo = addressDetails.FlatNo,
+            StakeholderShopNo = addressDetails.ShopNo,
             StakeholderArea = addressDetails.Area,
             StakeholderPoBox = addressDetails.POBox,
             StakeholderNationality = licenseDetails.Nationality.Id,
@@ -219,6 +219,7 @@ public class CustomerController : Controller
             StakeholderDlExpiryDate = DateTime.TryParse(licenseDetails.ExpiryDate, out var expiryDate) ? expiryDate : null,
             StakeholderPassportNo = licenseDetails.Passport,
             StakeholderImage = otherDetails.Image,
+            StakeholderRemark = otherDetails.Remark,
             Countries = await CountryList()
         });
     }
@@ -247,7 +248,7 @@ public class CustomerController : Controller
         stakeHolder.Name = viewModel.StakeholderName;
         stakeHolder.GCCID = viewModel.StakeholderSsid;
         stakeHolder.CRNo = viewModel.StakeholderCrNo;
-        stakeHolder.PrimaryContact = viewModel.SecondaryContactPerson;
+        stakeHolder.PrimaryContact = viewModel.StakeholderMobile;
         stakeHolder.SecondaryContact = viewModel.SecondaryMobile;
 
         var communicationDetails = await _context.CommunicationDetails.FindAsync(key);
@@ -261,7 +262,7 @@ public class CustomerController : Controller
         addressDetails.Road = viewModel.StakeholderRoad;
         addressDetails.Building = viewModel.StakeholderBuilding;
         addressDetails.FlatNo = viewModel.StakeholderFlatNo;
-        addressDetails.ShopNo = viewModel.StakeholderTelMobile;
+        addressDetails.ShopNo = viewModel.StakeholderShopNo;
         addressDetails.Area = viewModel.StakeholderArea;
         addressDetails.POBox = viewModel.StakeholderPoBox;
         addressDetails.Country = selectedCountry;
@@ -274,7 +275,7 @@ public class CustomerController : Controller
 
         var otherDetails = await _context.OtherDetails.FindAsync(key);
         otherDetails.Image = viewModel.StakeholderImage;
-        otherDetails.Remark = viewModel.StakeholderDlExpiryDate.ToString();
+        otherDetails.Remark = viewModel.StakeholderRemark;
 
         await _context.SaveChangesAsync();
         return RedirectToAction(nameof(Index));

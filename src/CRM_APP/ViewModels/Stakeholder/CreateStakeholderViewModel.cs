@@ -12,8 +12,6 @@ public class CreateStakeholderViewModel
     public string StakeholderSsid { get; set; }
     [Display(Name = "CR No.")]
     public string StakeholderCrNo { get; set; }
-    [Display(Name = "Secondary contact person")]
-    public string SecondaryContactPerson { get; set; }
     [Display(Name = "Secondary mobile")]
     public string SecondaryMobile { get; set; }
     [Display(Name = "Mobile")]
@@ -32,6 +30,8 @@ public class CreateStakeholderViewModel
     public string StakeholderBuilding { get; set; }
     [Display(Name = "Flat No.")]
     public string StakeholderFlatNo { get; set; }
+    [Display(Name = "Shop No.")]
+    public string StakeholderShopNo { get; set; }
     [Display(Name = "Area")]
     public string StakeholderArea { get; set; }
     [Display(Name = "P.O. Box")]
@@ -49,5 +49,7 @@ public class CreateStakeholderViewModel
     public string StakeholderPassportNo { get; set; }
     [Display(Name = "Image URL")]
     public string StakeholderImage { get; set; }
+    [Display(Name = "Remark")]
+    public string StakeholderRemark { get; set; }
     public List<SelectListItem> Countries { get; set; }
 }
