@@ -149,8 +149,8 @@ namespace CRM_APP.Extensions
     
             foreach (var item in menuItems)
             {
-                if (item.IsModel) {
-                    menuContent.InnerHtml.AppendHtml(ModelMenuLink(htmlHelper, item.Uri, item.SliderMenuId, item.LinkText, item.IconClass, item.ModelSize));
+                if (item.IsModal) {
+                    menuContent.InnerHtml.AppendHtml(ModalMenuLink(htmlHelper, item.Uri, item.SliderMenuId, item.LinkText, item.IconClass, item.ModalSize));
                 } else {
                     menuContent.InnerHtml.AppendHtml(MenuLink(htmlHelper, item.Uri, item.SliderMenuId, item.LinkText, item.IconClass));
                 }
@@ -197,16 +197,16 @@ namespace CRM_APP.Extensions
             }
         }
         
-        private static IHtmlContent ModelMenuLink(IHtmlHelper htmlHelper, string uri, string dataSliderMenuId, string linkText, string iconClass, string modelSize)
+        private static IHtmlContent ModalMenuLink(IHtmlHelper htmlHelper, string uri, string dataSliderMenuId, string linkText, string iconClass, string modalSize)
         {
             var anchorTag = new TagBuilder("a");
             anchorTag.Attributes["data-bs-url"] = uri;
             anchorTag.Attributes["data-bs-toggle"] = "modal"; 
             anchorTag.Attributes["data-bs-target"] = "#actionModal";    
     
-            if (!string.IsNullOrEmpty(modelSize))
+            if (!string.IsNullOrEmpty(modalSize))
             {
-                anchorTag.Attributes["data-bs-size"] = modelSize;
+                anchorTag.Attributes["data-bs-size"] = modalSize;
             }
     
             if (!string.IsNullOrEmpty(dataSliderMenuId))

@@ -6,6 +6,6 @@ public class MenuItem
     public string SliderMenuId { get; set; }
     public string LinkText { get; set; }
     public string IconClass { get; set; }
-    public bool IsModel { get; set; }
-    public string ModelSize { get; set; }
+    public bool IsModal { get; set; }
+    public string ModalSize { get; set; }
 }
