@@ -4,7 +4,6 @@ using CRM_APP.ViewModels.Stakeholder;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.AspNetCore.Mvc.Rendering;
-using Microsoft.EntityFrameworkCore.Storage;
 
 namespace CRM_APP.Controllers;
 
@@ -95,7 +94,7 @@ public class CustomerController : Controller
                     };
                     await _context.AddAsync(stakeHolder);
 
-                    // Create and save StakeholderCommunicationDetails
+                    // Create and save CommunicationDetails
                     var communicationDetails = new CommunicationDetails
                     {
                         Id = stakeHolder.Id,
@@ -107,8 +106,7 @@ public class CustomerController : Controller
                     await _context.AddAsync(communicationDetails);
 
                     // Retrieve the selected country based on ID from the dropdown
-                    int selectedCountryId = viewModel.StakeholderCountry;
-                    var selectedCountry = await _context.Countries.FirstOrDefaultAsync(c => c.Id == selectedCountryId);
+                    var selectedCountry = await _context.Countries.FirstOrDefaultAsync(c => c.Id == viewModel.StakeholderCountry);
 
                     if (selectedCountry == null)
                     {
@@ -132,8 +130,7 @@ public class CustomerController : Controller
                     await _context.AddAsync(addressDetails);
 
                     // Create and save License Details with the selected country
-                    int selectedNationalityId = viewModel.StakeholderNationality;
-                    var selectedNationality = await _context.Countries.FirstOrDefaultAsync(c => c.Id == selectedNationalityId);
+                    var selectedNationality = await _context.Countries.FirstOrDefaultAsync(c => c.Id == viewModel.StakeholderNationality);
 
                     if (selectedNationality == null)
                     {
@@ -150,7 +147,7 @@ public class CustomerController : Controller
                     };
                     await _context.AddAsync(licenseDetails);
 
-                    // Create and save StakeholderOtherDetails (e.g., Image)
+                    // Create and save OtherDetails (e.g., Image)
                     var otherDetails = new OtherDetails
                     {
                         Id = stakeHolder.Id,

@@ -32,7 +32,7 @@ namespace CRM_APP.Extensions
     
             foreach (var item in breadcrumbs)
             {
-                if (!(item.Id.Equals(breadcrumbIdGuid)) && item.Active)
+                if (!item.Id.Equals(breadcrumbIdGuid) && item.Active)
                 {
                     htmlBuilder.AppendHtml($"<li class='breadcrumb-item'><a href='/{item.Controller}/{item.Action}' class='text-decoration-none'>{item.Text}</a></li>");
                 }
@@ -51,7 +51,7 @@ namespace CRM_APP.Extensions
     
             if (!string.IsNullOrEmpty(pageTitle))
             {
-                htmlBuilder.AppendHtml($"{pageTitle}");
+                htmlBuilder.AppendHtml(pageTitle);
             }
             else
             {
